@@ -102,21 +102,26 @@ namespace Plugin.SEM.AmiraInteroperability
           // returned, even if it is stale from a crashed writer.
           if (!File.Exists(LockFileName))
           {
-            using (FileStream fl = new FileStream(LockFileName, FileMode.Create, FileAccess.Write, FileShare.None))
+            try
             {
-              using (FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None))
+              using (FileStream fl = new FileStream(LockFileName, FileMode.Create, FileAccess.Write, FileShare.None))
               {
-                using (TextWriter textWriter = new StreamWriter(fs, Encoding.UTF8))
+                using (FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None))
                 {
-                  serializer.Serialize(textWriter, infoForAmira);
+                  using (TextWriter textWriter = new StreamWriter(fs, Encoding.UTF8))
+                  {
+                    serializer.Serialize(textWriter, infoForAmira);
+                  }
                 }
               }
             }
-
-            // Runs only after all three streams are closed, so the file is complete before the
-            // lock disappears. If serialization throws, this line is skipped and the lock file
-            // stays, blocking every later save until it is removed.
-            File.Delete(LockFileName);
+            finally
+            {
+              // Runs only after all three streams are closed, so the file is complete before the
+              // lock disappears. It runs when serialization throws too, so a failed save does not
+              // block later ones.
+              File.Delete(LockFileName);
+            }
             return true;
           }
           else
